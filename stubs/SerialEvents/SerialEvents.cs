@@ -1,0 +1,84 @@
+// Stand-in for what Mono lacks: Mono never raises SerialPort.DataReceived, and both programs
+// receive only through that event. This launcher loads a program's exe, watches its form's
+// open SerialPort from a background thread and raises DataReceived once each time new bytes
+// arrive, as .NET on Windows does; then it runs the program's own entry point:
+//   mono SerialEvents.exe PrgUpdate.exe
+// It reaches into Mono's SerialPort (its internal OnDataReceived, and its stream's fd, which an
+// edge-triggered epoll watches) and runs on Linux x86-64.
+using System;
+using System.IO.Ports;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
+
+public static class SerialEvents
+{
+    private const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.NonPublic;
+    private const int EPOLL_CTL_ADD = 1;
+    private const uint EPOLLIN = 1, EPOLLET = 1u << 31;
+
+    [StructLayout(LayoutKind.Sequential, Pack = 4)]
+    private struct EpollEvent { public uint events; public ulong data; }
+
+    [DllImport("libc")] private static extern int epoll_create1(int flags);
+    [DllImport("libc")] private static extern int epoll_ctl(int epfd, int op, int fd, ref EpollEvent ev);
+    [DllImport("libc")] private static extern int epoll_wait(int epfd, [Out] EpollEvent[] events, int max, int timeoutMs);
+
+    [STAThread]
+    static void Main(string[] args)
+    {
+        Assembly program = Assembly.LoadFrom(args[0]);
+        Thread watcher = new Thread(() =>
+        {
+            while (Application.OpenForms.Count == 0)
+            {
+                Thread.Sleep(50);
+            }
+            Watch(Application.OpenForms[0]);
+        });
+        watcher.IsBackground = true;
+        watcher.Start();
+        program.EntryPoint.Invoke(null, null);
+    }
+
+    /// <summary>
+    /// Raises the form's SerialPort.DataReceived once each time new bytes arrive, and not again
+    /// for bytes a handler leaves unread, until the form is disposed.
+    /// </summary>
+    public static void Watch(Form form)
+    {
+        SerialPort port = (SerialPort)form.GetType().GetFields(Hidden)
+            .First(field => field.FieldType == typeof(SerialPort)).GetValue(form);
+        MethodInfo raise = typeof(SerialPort).GetMethod("OnDataReceived", Hidden, null, new[] { typeof(SerialDataReceivedEventArgs) }, null);
+        object[] chars = { Activator.CreateInstance(typeof(SerialDataReceivedEventArgs), Hidden, null, new object[] { SerialData.Chars }, null) };
+        // An edge-triggered epoll reports each arrival of bytes once, whether or not older bytes
+        // are still unread.
+        int epoll = epoll_create1(0);
+        EpollEvent arrival = new EpollEvent { events = EPOLLIN | EPOLLET };
+        EpollEvent[] ready = new EpollEvent[1];
+        while (!form.IsDisposed)
+        {
+            try
+            {
+                object stream = typeof(SerialPort).GetField("stream", Hidden).GetValue(port);
+                if (!port.IsOpen || stream == null)
+                {
+                    Thread.Sleep(20);
+                    continue;
+                }
+                // Adding the port's fd again fails harmlessly; after a reopen it adds the new file.
+                epoll_ctl(epoll, EPOLL_CTL_ADD, (int)stream.GetType().GetField("fd", Hidden).GetValue(stream), ref arrival);
+                if (epoll_wait(epoll, ready, 1, 20) > 0)
+                {
+                    raise.Invoke(port, chars);
+                }
+            }
+            catch (Exception)
+            {
+                // The port closed or the board went away: stay quiet.
+            }
+        }
+    }
+}
