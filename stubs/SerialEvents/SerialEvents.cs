@@ -4,7 +4,7 @@
 // arrive, as .NET on Windows does; then it runs the program's own entry point:
 //   mono SerialEvents.exe PrgUpdate.exe
 // It reaches into Mono's SerialPort (its internal OnDataReceived, and its stream's fd, which an
-// edge-triggered epoll watches) and runs on Linux x86-64.
+// edge-triggered epoll watches), and runs on Linux.
 using System;
 using System.IO.Ports;
 using System.Linq;
@@ -19,12 +19,10 @@ public static class SerialEvents
     private const int EPOLL_CTL_ADD = 1;
     private const uint EPOLLIN = 1, EPOLLET = 1u << 31;
 
-    [StructLayout(LayoutKind.Sequential, Pack = 4)]
-    private struct EpollEvent { public uint events; public ulong data; }
-
     [DllImport("libc")] private static extern int epoll_create1(int flags);
-    [DllImport("libc")] private static extern int epoll_ctl(int epfd, int op, int fd, ref EpollEvent ev);
-    [DllImport("libc")] private static extern int epoll_wait(int epfd, [Out] EpollEvent[] events, int max, int timeoutMs);
+    // An epoll_event is 12 bytes on x86-64 and 16 on arm64: 16 bytes hold one on either.
+    [DllImport("libc")] private static extern int epoll_ctl(int epfd, int op, int fd, byte[] epollEvent);
+    [DllImport("libc")] private static extern int epoll_wait(int epfd, [Out] byte[] epollEvents, int max, int timeoutMs);
 
     [STAThread]
     static void Main(string[] args)
@@ -56,8 +54,9 @@ public static class SerialEvents
         // An edge-triggered epoll reports each arrival of bytes once, whether or not older bytes
         // are still unread.
         int epoll = epoll_create1(0);
-        EpollEvent arrival = new EpollEvent { events = EPOLLIN | EPOLLET };
-        EpollEvent[] ready = new EpollEvent[1];
+        byte[] arrival = new byte[16];
+        BitConverter.GetBytes(EPOLLIN | EPOLLET).CopyTo(arrival, 0);
+        byte[] ready = new byte[16];
         while (!form.IsDisposed)
         {
             try
@@ -69,7 +68,7 @@ public static class SerialEvents
                     continue;
                 }
                 // Adding the port's fd again fails harmlessly; after a reopen it adds the new file.
-                epoll_ctl(epoll, EPOLL_CTL_ADD, (int)stream.GetType().GetField("fd", Hidden).GetValue(stream), ref arrival);
+                epoll_ctl(epoll, EPOLL_CTL_ADD, (int)stream.GetType().GetField("fd", Hidden).GetValue(stream), arrival);
                 if (epoll_wait(epoll, ready, 1, 20) > 0)
                 {
                     raise.Invoke(port, chars);
