@@ -51,6 +51,8 @@ public static class SerialEvents
             .First(field => field.FieldType == typeof(SerialPort)).GetValue(form);
         MethodInfo raise = typeof(SerialPort).GetMethod("OnDataReceived", Hidden, null, new[] { typeof(SerialDataReceivedEventArgs) }, null);
         object[] chars = { Activator.CreateInstance(typeof(SerialDataReceivedEventArgs), Hidden, null, new object[] { SerialData.Chars }, null) };
+        FieldInfo streamField = typeof(SerialPort).GetField("stream", Hidden);
+        FieldInfo fdField = typeof(SerialPort).Assembly.GetType("System.IO.Ports.SerialPortStream").GetField("fd", Hidden);
         // An edge-triggered epoll reports each arrival of bytes once, whether or not older bytes
         // are still unread.
         int epoll = epoll_create1(0);
@@ -61,14 +63,14 @@ public static class SerialEvents
         {
             try
             {
-                object stream = typeof(SerialPort).GetField("stream", Hidden).GetValue(port);
+                object stream = streamField.GetValue(port);
                 if (!port.IsOpen || stream == null)
                 {
                     Thread.Sleep(20);
                     continue;
                 }
                 // Adding the port's fd again fails harmlessly; after a reopen it adds the new file.
-                epoll_ctl(epoll, EPOLL_CTL_ADD, (int)stream.GetType().GetField("fd", Hidden).GetValue(stream), arrival);
+                epoll_ctl(epoll, EPOLL_CTL_ADD, (int)fdField.GetValue(stream), arrival);
                 if (epoll_wait(epoll, ready, 1, 20) > 0)
                 {
                     raise.Invoke(port, chars);

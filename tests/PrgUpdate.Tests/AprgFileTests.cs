@@ -39,7 +39,6 @@ namespace PrgUpdate.Tests
             return block;
         }
 
-
         [Fact]
         public void EncryptsTheApp()
         {
