@@ -101,7 +101,7 @@ namespace PrgUpdate
             SciProgUpdate ProgUpdate = new SciProgUpdate();
             
             gFlagBusBusy = true;
-            this.Invoke((EventHandler)(delegate
+            this.BeginInvoke((EventHandler)(delegate
                         {
                            TimerTimeOut.Stop();
                            TimerTimeOut.Start();
@@ -112,6 +112,12 @@ namespace PrgUpdate
             {
                 EventHandler E0 = delegate
                 {
+                    // 升级已停止或串口已关闭
+                    if ((gFlagUpdate == false) || (SeriPort.IsOpen == false))
+                    {
+                        return;
+                    }
+
                     while (true)
                     {
                         numBytes = SeriPort.BytesToRead;
@@ -191,14 +197,15 @@ namespace PrgUpdate
                                         {
                                             gRxLength = 0;
                                             gFlagUpdate = false;
+                                            System.Windows.Forms.MessageBox.Show("    Failed to send program burning command!     ", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                             return;
                                         }
                                     }
                                     else
                                     {
-                                        System.Windows.Forms.MessageBox.Show(" Unmatched product model, please confirm the program file is correct! ", "Warning", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                         gFlagUpdate = false;
                                         gRxLength = 0;
+                                        System.Windows.Forms.MessageBox.Show(" Unmatched product model, please confirm the program file is correct! ", "Warning", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                         return;
                                     }
                                 }
@@ -242,6 +249,7 @@ namespace PrgUpdate
                                                     {
                                                         gRxLength = 0;
                                                         gFlagUpdate = false;
+                                                        System.Windows.Forms.MessageBox.Show("    Failed to send program burning command!     ", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                                         return;
                                                     }
 
@@ -250,9 +258,9 @@ namespace PrgUpdate
                                             }
                                             catch (Exception)
                                             {
-                                                System.Windows.Forms.MessageBox.Show("        Error reading source file！      ", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                                 gRxLength = 0;
                                                 gFlagUpdate = false;
+                                                System.Windows.Forms.MessageBox.Show("        Error reading source file！      ", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                                 return;
                                             }
                                         }
@@ -284,7 +292,7 @@ namespace PrgUpdate
                             ProgBarStep.Value = 75;
                             RadioStep3.Checked = true;
                             break;
-                        case 0x10:
+                        case 0x10 when gFlagUpdate == false:
                             // 程序烧录完成
                             ProgBarStep.Value = 100;
                             RadioStep4.Checked = true;
@@ -294,7 +302,7 @@ namespace PrgUpdate
                             break;
                     }
                 };
-                this.Invoke(E0);
+                this.BeginInvoke(E0);
             }
         }
 

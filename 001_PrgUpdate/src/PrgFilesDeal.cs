@@ -127,7 +127,7 @@ namespace PrgUpdate
             try
             {                   
                 // 清空xprg文件
-                using (FileStream fileStream = new FileStream(filePath.Replace(".hex",".xprg"), FileMode.Create, FileAccess.Write)) { }            
+                using (FileStream fileStream = new FileStream(Path.ChangeExtension(filePath, ".xprg"), FileMode.Create, FileAccess.Write)) { }            
                 using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {                    
                     i = 0;
@@ -144,7 +144,7 @@ namespace PrgUpdate
                         i += subdata;
                         //进行顺序一次加密
                         Array2 = Aes.AESEncrypt(prg_df);
-                        using (FileStream fileStream2 = new FileStream(filePath.Replace(".hex", ".xprg"), FileMode.Open, FileAccess.Write))
+                        using (FileStream fileStream2 = new FileStream(Path.ChangeExtension(filePath, ".xprg"), FileMode.Open, FileAccess.Write))
                         {
                             Array1 = Array2;
                             fileStream2.Seek(outOffset, SeekOrigin.Begin);
@@ -167,7 +167,7 @@ namespace PrgUpdate
                     {
                         //对数据进行第一次加密；
                         Array2 = Aes.AESEncrypt(prg_df);
-                        using (FileStream fileStream2 = new FileStream(filePath.Replace(".hex", ".xprg"), FileMode.Open, FileAccess.Write))
+                        using (FileStream fileStream2 = new FileStream(Path.ChangeExtension(filePath, ".xprg"), FileMode.Open, FileAccess.Write))
                         {
                             Array1 = Array2;
                             fileStream2.Seek(outOffset, SeekOrigin.Begin);
@@ -194,7 +194,7 @@ namespace PrgUpdate
                             if (block_hex_addr >= 0x3E8000 && block_hex_addr <= 0x3F1FFF)//若地址在装载界面范围内
                             {
                                 Array2 = Aes.AESEncrypt(prg_df);
-                                using (FileStream fileStream2 = new FileStream(filePath.Replace(".hex", ".xprg"), FileMode.Open, FileAccess.Write))
+                                using (FileStream fileStream2 = new FileStream(Path.ChangeExtension(filePath, ".xprg"), FileMode.Open, FileAccess.Write))
                                 {
                                     Array1 = Array2;
                                     fileStream2.Seek(outOffset, SeekOrigin.Begin);
@@ -218,7 +218,7 @@ namespace PrgUpdate
                         {
                             //对数据进行第一次加密；
                             Array2 = Aes.AESEncrypt(prg_df);
-                            using (FileStream fileStream2 = new FileStream(filePath.Replace(".hex", ".xprg"), FileMode.Open, FileAccess.Write))
+                            using (FileStream fileStream2 = new FileStream(Path.ChangeExtension(filePath, ".xprg"), FileMode.Open, FileAccess.Write))
                             {
                                 Array1 = Array2;
                                 fileStream2.Seek(outOffset, SeekOrigin.Begin);
@@ -230,7 +230,7 @@ namespace PrgUpdate
                     }
                     
                     //追加写入产品标识
-                    using (FileStream fileStream2 = new FileStream(filePath.Replace(".hex", ".xprg"), FileMode.Open, FileAccess.Write))
+                    using (FileStream fileStream2 = new FileStream(Path.ChangeExtension(filePath, ".xprg"), FileMode.Open, FileAccess.Write))
                     {
                         prg_df[0] = Convert.ToByte((ProdType >> 24) & 0x000000FF);
                         prg_df[1] = Convert.ToByte((ProdType >> 16) & 0x000000FF);

@@ -146,6 +146,8 @@ namespace PrgUpdateARM
 							{
 								gRxLength = 0;
 								gFlagUpdate = false;
+								gProgUpdateState = 0;
+								Stop();
 							}
 						}
 						else

@@ -27,7 +27,7 @@ namespace PrgUpdateARM
 
             try
             {
-                using (FileStream NewPrgFs = new FileStream(AppFilePath.Replace(".hex", "_Factory.hex"),FileMode.Create,FileAccess.Write));
+                using (FileStream NewPrgFs = new FileStream(Path.ChangeExtension(AppFilePath, null) + "_Factory.hex",FileMode.Create,FileAccess.Write));
 
                 //先把boot的程序到新程序中
                 System.IO.FileInfo FileDemo = new System.IO.FileInfo(BootFilePath);
@@ -36,7 +36,7 @@ namespace PrgUpdateARM
                 {
                     tempData = new byte[1];
                     WriteAddr = 0x00;
-                    using (FileStream NewPrgFs = new FileStream(AppFilePath.Replace(".hex", "_Factory.hex"), FileMode.Open, FileAccess.Write))
+                    using (FileStream NewPrgFs = new FileStream(Path.ChangeExtension(AppFilePath, null) + "_Factory.hex", FileMode.Open, FileAccess.Write))
                     {
 
                         DemoPrgFs.Seek(0, SeekOrigin.Begin);
@@ -57,7 +57,7 @@ namespace PrgUpdateARM
                 using (FileStream DemoPrgFs = new FileStream(AppFilePath, FileMode.Open, FileAccess.Read))
                 {
                     tempData = new byte[1];
-                    using (FileStream NewPrgFs = new FileStream(AppFilePath.Replace(".hex", "_Factory.hex"), FileMode.Open, FileAccess.Write))
+                    using (FileStream NewPrgFs = new FileStream(Path.ChangeExtension(AppFilePath, null) + "_Factory.hex", FileMode.Open, FileAccess.Write))
                     {
 
                         DemoPrgFs.Seek(0, SeekOrigin.Begin);
@@ -103,7 +103,7 @@ namespace PrgUpdateARM
             long WriteAddr = 0x00;
             try
             {
-                using (FileStream PrgFs = new FileStream(filePath.Replace(".hex", ".aprg"), FileMode.Create, FileAccess.Write)) ;
+                using (FileStream PrgFs = new FileStream(Path.ChangeExtension(filePath, ".aprg"), FileMode.Create, FileAccess.Write)) ;
                 using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
                     HexAddrOffset = 0;
@@ -144,7 +144,7 @@ namespace PrgUpdateARM
                                 HexBytes[2] = (byte)((CheckSum >> 8) & 0xFF);
                                 HexAddrOffset += 3;
                                 EnData = Aes.AESEncrypt(HexBytes);
-                                using (FileStream PrgFs = new FileStream(filePath.Replace(".hex", ".aprg"), FileMode.Open, FileAccess.Write))
+                                using (FileStream PrgFs = new FileStream(Path.ChangeExtension(filePath, ".aprg"), FileMode.Open, FileAccess.Write))
                                 {
                                     WriteData = EnData;
                                     PrgFs.Seek(WriteAddr, SeekOrigin.Begin);
@@ -155,7 +155,7 @@ namespace PrgUpdateARM
                             }
 
                             EnData = Aes.AESEncrypt(HexBytes);
-                            using (FileStream PrgFs = new FileStream(filePath.Replace(".hex", ".aprg"), FileMode.Open, FileAccess.Write))
+                            using (FileStream PrgFs = new FileStream(Path.ChangeExtension(filePath, ".aprg"), FileMode.Open, FileAccess.Write))
                             {
 
                                 WriteData = EnData;
@@ -187,7 +187,7 @@ namespace PrgUpdateARM
                                 j++;
                             }
                             EnData = Aes.AESEncrypt(HexBytes);
-                            using (FileStream PrgFs = new FileStream(filePath.Replace(".hex", ".aprg"), FileMode.Open, FileAccess.Write))
+                            using (FileStream PrgFs = new FileStream(Path.ChangeExtension(filePath, ".aprg"), FileMode.Open, FileAccess.Write))
                             {
 
                                 WriteData = EnData;
@@ -227,7 +227,7 @@ namespace PrgUpdateARM
 
 
 
-                using (FileStream PrgFs = new FileStream(filePath.Replace(".hex", ".aprg"), FileMode.Open, FileAccess.Write))
+                using (FileStream PrgFs = new FileStream(Path.ChangeExtension(filePath, ".aprg"), FileMode.Open, FileAccess.Write))
                 {
 
                     WriteData[0] = (byte)((ProdType >> 24) & 0xFF);

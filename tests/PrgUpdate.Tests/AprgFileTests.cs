@@ -58,6 +58,9 @@ namespace PrgUpdate.Tests
                 Block(0, 0, 0x04, 0x06, 1),
                 new byte[] { 0xAA, 0x00, 0x00, 0x02 },
             }, BurningFile.Decrypted(path.Replace(".hex", ".aprg"), Aes.AESDEncrypt));
+
+            string upper = BurningFile.JobOnUpperCaseCopy(path, copy => new PrgFilesDeal().HexCheckSumAndEncrypt(copy, 0xAA000002));
+            Assert.Equal(File.ReadAllBytes(path.Replace(".hex", ".aprg")), File.ReadAllBytes(Path.ChangeExtension(upper, ".aprg")));
         }
 
         [Fact]
@@ -97,6 +100,9 @@ namespace PrgUpdate.Tests
             Assert.True(new PrgFilesDeal().CombineProg(boot, app));
 
             Assert.Equal(Record(0, 0, 1, 2, 3) + Record(0, 0x3000, 4, 5) + End, File.ReadAllText(app.Replace(".hex", "_Factory.hex")));
+
+            string upper = BurningFile.JobOnUpperCaseCopy(app, copy => new PrgFilesDeal().CombineProg(boot, copy));
+            Assert.Equal(File.ReadAllBytes(app.Replace(".hex", "_Factory.hex")), File.ReadAllBytes(Path.ChangeExtension(upper, null) + "_Factory.hex"));
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -111,6 +112,15 @@ namespace PrgUpdate.Tests
                     Assert.Contains("Program burned successfully", boxes.Texts[1]);
                     Assert.True(Ui.Field<RadioButton>(form, "RadioStep4").Checked);
                     Assert.Equal(100, Ui.Field<ProgressBar>(form, "ProgBarStep").Value);
+
+                    // While an update runs, the port's receive thread hands its work to the form and waits
+                    // for none: .NET's Close, clicked while the board still sends, waits for that thread.
+                    Thread receive = new Thread(() => form.GetType().GetMethod("SeriPort_DataReceived", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(form, new object[] { null, null })) { IsBackground = true };
+                    Ui.SetField(form, "gFlagUpdate", true);
+                    receive.Start();
+                    Assert.True(receive.Join(5000), "the receive thread waits for the form");
+                    Ui.SetField(form, "gFlagUpdate", false);
 
                     // Closing the port turns the LED and the button back.
                     Ui.Click(form, "ButtStartLink");

@@ -57,6 +57,22 @@ namespace PrgUpdate.Tests
             return System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".hex");
         }
 
+        /// <summary>
+        /// Runs a file job on a copy of the file with an upper-case extension, as Windows often
+        /// gives it, checks that the copy stays as it is and returns the copy's path.
+        /// </summary>
+        public static string JobOnUpperCaseCopy(string path, Func<string, bool> job)
+        {
+            string upper = System.IO.Path.ChangeExtension(NewHexPath(), ".HEX");
+            System.IO.File.Copy(path, upper);
+            using (new MessageBoxes())
+            {
+                Xunit.Assert.True(job(upper));
+            }
+            Xunit.Assert.Equal(System.IO.File.ReadAllBytes(path), System.IO.File.ReadAllBytes(upper));
+            return upper;
+        }
+
         /// <summary>The decrypted blocks of the file, then its last 4 plain bytes.</summary>
         public static List<byte[]> Decrypted(string path, Func<byte[], byte[]> decrypt)
         {

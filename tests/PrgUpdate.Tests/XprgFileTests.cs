@@ -61,6 +61,9 @@ namespace PrgUpdate.Tests
                 Padded(terminator),
                 new byte[] { 0xAA, 0x00, 0x00, 0x02 },
             }, BurningFile.Decrypted(path.Replace(".hex", ".xprg"), Aes.AESDEncrypt));
+
+            string upper = BurningFile.JobOnUpperCaseCopy(path, copy => new PrgFilesDeal().FileEncrypt(copy, 0xAA000002));
+            Assert.Equal(File.ReadAllBytes(path.Replace(".hex", ".xprg")), File.ReadAllBytes(Path.ChangeExtension(upper, ".xprg")));
         }
 
         [Fact]
