@@ -43,7 +43,7 @@ namespace PrgUpdate
         /// </summary>
         /// <param name="encryptStr">加密数组</param>
         /// <returns></returns>
-        public static byte[] AESDEncrypt(byte[] encryptStr)
+        public static byte[] AESDecrypt(byte[] encryptStr)
         {
             byte[] keyArray = KeyTable;
             byte[] toEncryptArray = encryptStr;

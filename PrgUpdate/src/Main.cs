@@ -66,7 +66,7 @@ namespace PrgUpdate
         bool gFlagUpdate = false;
         bool gFlagBusBusy = false;
         uint gTimerSend = 0;
-        long gPrgDataLenth = 0;
+        long gPrgDataLength = 0;
         long gPrgDataSendNum = 0;
         uint gProductTypeGen = 0;
         private System.Collections.ArrayList gProductTypeList = new System.Collections.ArrayList();
@@ -436,10 +436,10 @@ namespace PrgUpdate
             TimerBusBusy.Stop();
             this.CombBaud.SelectedIndex = 3;
             SeriPortCheck();
-            Cofig_Load();
+            Config_Load();
         }
 
-        private void Cofig_Load()
+        private void Config_Load()
         {
             int i = 0;
             CommType.Items.Clear();
@@ -509,10 +509,10 @@ namespace PrgUpdate
                 try
                 {
                     System.IO.FileInfo fi = new System.IO.FileInfo(gFilePath);
-                    gPrgDataLenth = fi.Length - 4;
+                    gPrgDataLength = fi.Length - 4;
                     using (System.IO.FileStream M_FileStream = new System.IO.FileStream(gFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                     {
-                        M_FileStream.Seek(gPrgDataLenth, System.IO.SeekOrigin.Begin);
+                        M_FileStream.Seek(gPrgDataLength, System.IO.SeekOrigin.Begin);
                         M_FileStream.Read(temp, 0, 4);
                         gProductType = (((uint)temp[0] << 24) & 0XFF000000) + (((uint)temp[1] << 16) & 0X00FF0000) + (((uint)temp[2] << 8) & 0X0000FF00) + ((uint)temp[3] & 0X000000FF);
                     }      
@@ -579,7 +579,7 @@ namespace PrgUpdate
 
             if (gFlagUpdate == true)
             {
-                Temp = ((double)gPrgDataSendNum * 100) / (gPrgDataLenth + 0.00001);
+                Temp = ((double)gPrgDataSendNum * 100) / (gPrgDataLength + 0.00001);
 
                 if (Temp > 99.5)
                 {

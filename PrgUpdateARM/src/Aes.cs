@@ -24,7 +24,7 @@ namespace PrgUpdateARM
             return resultArray;
         }
 
-        public static byte[] AESDEncrypt(byte[] encryptStr)
+        public static byte[] AESDecrypt(byte[] encryptStr)
         {
             byte[] keyArray = KeyTable;
             byte[] toEncryptArray = encryptStr;

@@ -28,7 +28,7 @@ namespace PrgUpdateARM
 		private bool gFlagBusBusy = false;
 		private uint gTimerSend = 0;
 		private ushort gProgUpdateState = 0;
-		private long gPrgDataLenth = 0;
+		private long gPrgDataLength = 0;
 		private long gPrgDataSendNum = 0;
 		private uint gProductTypeGen = 0;
 		private ArrayList gProductTypeList = new ArrayList();
@@ -349,7 +349,7 @@ namespace PrgUpdateARM
 			TimerBusBusy.Stop();
 			CombBaud.SelectedIndex = 3;
 			SeriPortCheck();
-			Cofig_Load();
+			Config_Load();
 		}
 
 		private void Main_FormClosed(object sender, FormClosedEventArgs e)
@@ -357,7 +357,7 @@ namespace PrgUpdateARM
 			Environment.Exit(0);
 		}
 
-		private void Cofig_Load()
+		private void Config_Load()
 		{
 			CommType.Items.Clear();
 			gProductTypeList.Clear();
@@ -430,10 +430,10 @@ namespace PrgUpdateARM
 					FileInfo fileInfo = new FileInfo(gFilePath);
 					// The last four bytes of the file hold the product type, big-endian. For a
 					// 1028-byte file, 1024 bytes are data and the type sits at bytes 1024..1027.
-					gPrgDataLenth = fileInfo.Length - 4;
+					gPrgDataLength = fileInfo.Length - 4;
 					using (FileStream fs = new FileStream(gFilePath, FileMode.Open, FileAccess.Read))
 					{
-						fs.Seek(gPrgDataLenth, SeekOrigin.Begin);
+						fs.Seek(gPrgDataLength, SeekOrigin.Begin);
 						fs.Read(typeBytes, 0, 4);
 						gProductType = ((uint)typeBytes[0] << 24) | ((uint)typeBytes[1] << 16) | ((uint)typeBytes[2] << 8) | typeBytes[3];
 					}
@@ -517,7 +517,7 @@ namespace PrgUpdateARM
 			{
 				// The 1e-05 keeps the division finite when the data length is zero. Above 99.5 the
 				// bar snaps to 100, so 996 of 1000 bytes shows 100.
-				percent = gPrgDataSendNum * 100d / (gPrgDataLenth + 1e-05);
+				percent = gPrgDataSendNum * 100d / (gPrgDataLength + 1e-05);
 				if (percent > 99.5)
 				{
 					percent = 100d;

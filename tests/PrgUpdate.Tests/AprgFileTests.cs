@@ -57,7 +57,7 @@ namespace PrgUpdate.Tests
                 Block(0xFF, data),
                 Block(0, 0, 0x04, 0x06, 1),
                 new byte[] { 0xAA, 0x00, 0x00, 0x02 },
-            }, BurningFile.Decrypted(path.Replace(".hex", ".aprg"), Aes.AESDEncrypt));
+            }, BurningFile.Decrypted(path.Replace(".hex", ".aprg"), Aes.AESDecrypt));
 
             string upper = BurningFile.JobOnUpperCaseCopy(path, copy => new PrgFilesDeal().HexCheckSumAndEncrypt(copy, 0xAA000002));
             Assert.Equal(File.ReadAllBytes(path.Replace(".hex", ".aprg")), File.ReadAllBytes(Path.ChangeExtension(upper, ".aprg")));

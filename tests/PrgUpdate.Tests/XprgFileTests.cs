@@ -60,7 +60,7 @@ namespace PrgUpdate.Tests
                 Padded(inRange.Skip(6)),
                 Padded(terminator),
                 new byte[] { 0xAA, 0x00, 0x00, 0x02 },
-            }, BurningFile.Decrypted(path.Replace(".hex", ".xprg"), Aes.AESDEncrypt));
+            }, BurningFile.Decrypted(path.Replace(".hex", ".xprg"), Aes.AESDecrypt));
 
             string upper = BurningFile.JobOnUpperCaseCopy(path, copy => new PrgFilesDeal().FileEncrypt(copy, 0xAA000002));
             Assert.Equal(File.ReadAllBytes(path.Replace(".hex", ".xprg")), File.ReadAllBytes(Path.ChangeExtension(upper, ".xprg")));
@@ -108,7 +108,7 @@ namespace PrgUpdate.Tests
                 Padded(last.Skip(6)),
                 Padded(new byte[] { 0, 0, 0x12, 0x34, 0, 0 }),
                 new byte[] { 1, 2, 3, 4 },
-            }, BurningFile.Decrypted(path.Replace(".hex", ".xprg"), Aes.AESDEncrypt).Skip(2));
+            }, BurningFile.Decrypted(path.Replace(".hex", ".xprg"), Aes.AESDecrypt).Skip(2));
         }
 
         [Fact]
