@@ -95,7 +95,7 @@ namespace PrgUpdate
         {
             long numBytes;
             byte[] rx_buff = new byte[1];
-            ushort Lenth = 0;
+            ushort i = 0;
             var CrcCode = new CrcCheck();
             uint PrdType = 0;
             SciProgUpdate ProgUpdate = new SciProgUpdate();
@@ -231,9 +231,9 @@ namespace PrgUpdate
                                                     gTx_SciBuff[0] = MY_ADDR;
                                                     gTx_SciBuff[1] = gTargetAddr;
                                                     gTx_SciBuff[2] = (byte)(ProgUpdate.Rx_Length * 2);
-                                                    for (Lenth = 0; Lenth < ProgUpdate.Rx_Length * 2; Lenth++)
+                                                    for (i = 0; i < ProgUpdate.Rx_Length * 2; i++)
                                                     {
-                                                        gTx_SciBuff[Lenth + 3] = ProgUpdate.Data[Lenth];
+                                                        gTx_SciBuff[i + 3] = ProgUpdate.Data[i];
                                                     }
 
                                                     // CRC校验
@@ -357,22 +357,22 @@ namespace PrgUpdate
         #region 窗体空件事件
         private void ButtStartLink_Click(object sender, EventArgs e)
         {
-            int temp = 115200;
+            int baudRate = 115200;
             if (this.ButtStartLink.Text == "Open the serial port")
             {
                 switch (BaudRateIndex)
                 {
-                    case 0: temp = 9600; break;
-                    case 1: temp = 19200; break;
-                    case 2: temp = 38400; break;
-                    case 3: temp = 115200; break;
-                    default: temp = 115200; break;
+                    case 0: baudRate = 9600; break;
+                    case 1: baudRate = 19200; break;
+                    case 2: baudRate = 38400; break;
+                    case 3: baudRate = 115200; break;
+                    default: baudRate = 115200; break;
                 }
 
                 if (this.CombNum.Text != "")
                 {
                     this.SeriPort.PortName = this.CombNum.Text.Trim();
-                    this.SeriPort.BaudRate = temp;
+                    this.SeriPort.BaudRate = baudRate;
                     this.SeriPort.StopBits = System.IO.Ports.StopBits.One;
                     this.SeriPort.DataBits = 8;
                     this.SeriPort.Parity = System.IO.Ports.Parity.None;
@@ -503,7 +503,7 @@ namespace PrgUpdate
 
         private void ButtStarUpdate_Click(object sender, EventArgs e)
         {
-            byte[] temp = new byte[4];
+            byte[] typeBytes = new byte[4];
             if (FlagConnect == 1)
             {
                 try
@@ -513,8 +513,8 @@ namespace PrgUpdate
                     using (System.IO.FileStream M_FileStream = new System.IO.FileStream(gFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                     {
                         M_FileStream.Seek(gPrgDataLength, System.IO.SeekOrigin.Begin);
-                        M_FileStream.Read(temp, 0, 4);
-                        gProductType = (((uint)temp[0] << 24) & 0XFF000000) + (((uint)temp[1] << 16) & 0X00FF0000) + (((uint)temp[2] << 8) & 0X0000FF00) + ((uint)temp[3] & 0X000000FF);
+                        M_FileStream.Read(typeBytes, 0, 4);
+                        gProductType = (((uint)typeBytes[0] << 24) & 0XFF000000) + (((uint)typeBytes[1] << 16) & 0X00FF0000) + (((uint)typeBytes[2] << 8) & 0X0000FF00) + ((uint)typeBytes[3] & 0X000000FF);
                     }      
 
                     gPrgDataSendNum = 0;
@@ -551,7 +551,7 @@ namespace PrgUpdate
 
         private void TimerDisp_Tick(object sender, EventArgs e)
         {
-            double Temp = 0.0;
+            double percent = 0.0;
             
             gTimerSend++;
             if (gTimerSend >= 5)
@@ -579,14 +579,14 @@ namespace PrgUpdate
 
             if (gFlagUpdate == true)
             {
-                Temp = ((double)gPrgDataSendNum * 100) / (gPrgDataLength + 0.00001);
+                percent = ((double)gPrgDataSendNum * 100) / (gPrgDataLength + 0.00001);
 
-                if (Temp > 99.5)
+                if (percent > 99.5)
                 {
-                    Temp = 100;
+                    percent = 100;
                 }
 
-                ProBarPersent.Value = (int)Temp;
+                ProBarPersent.Value = (int)percent;
             }
         }
     }
