@@ -12,7 +12,7 @@ namespace PrgUpdate
         //校验HEX文件
         public bool HexCheckSum(string filePath)
         {
-            ushort value1;
+            ushort words_left;
             byte[] read_data = new byte[8] ;
             byte[] struct_data = new byte[4];
             UInt16 block_len=0;//有效数据长度
@@ -40,13 +40,13 @@ namespace PrgUpdate
                         HexAddrOffset += 6;//有效数据起始地址
                         while (block_len > 0)
                         {
-                            for (value1 = block_len; value1 > 0; value1--)
+                            for (words_left = block_len; words_left > 0; words_left--)
                             {
                                 fs.Seek(HexAddrOffset, SeekOrigin.Begin);
                                 fs.Read(read_data, 0, 2);
                                 hex_read_data = Convert.ToUInt16((read_data[1] << 8) + read_data[0]);
                                 //若地址在装载界面范围内
-                                if (block_hex_addr + block_len - value1 >= 0x3E8000 && block_hex_addr + block_len - value1 <= 0x3F1FFD)
+                                if (block_hex_addr + block_len - words_left >= 0x3E8000 && block_hex_addr + block_len - words_left <= 0x3F1FFD)
                                 {
                                     if (hex_read_data != 0xFFFF)
                                     {
@@ -117,8 +117,7 @@ namespace PrgUpdate
         public bool FileEncrypt(string filePath, uint ProdType)
         {
             byte[] prg_df = new byte[16];
-            byte[] Array1 = new byte[16];
-            byte[] Array2 = new byte[16];
+            byte[] encrypted = new byte[16];
             UInt16 block_len = 0;//有效数据长度
             int i = 0;
             int subdata = 0;
@@ -143,13 +142,12 @@ namespace PrgUpdate
                         fileStream.Read(prg_df, 0, subdata);
                         i += subdata;
                         //进行顺序一次加密
-                        Array2 = Aes.AESEncrypt(prg_df);
+                        encrypted = Aes.AESEncrypt(prg_df);
                         using (FileStream fileStream2 = new FileStream(Path.ChangeExtension(filePath, ".xprg"), FileMode.Open, FileAccess.Write))
                         {
-                            Array1 = Array2;
                             fileStream2.Seek(outOffset, SeekOrigin.Begin);
-                            fileStream2.Write(Array1, 0, Array1.Length);
-                            outOffset += Array1.Length;
+                            fileStream2.Write(encrypted, 0, encrypted.Length);
+                            outOffset += encrypted.Length;
                         }
                     }
                     //从PRG文件中取6字节的数据；
@@ -166,13 +164,12 @@ namespace PrgUpdate
                     if (block_hex_addr >= 0x3E8000 && block_hex_addr <= 0x3F1FFF)//若地址在装载区域
                     {
                         //对数据进行第一次加密；
-                        Array2 = Aes.AESEncrypt(prg_df);
+                        encrypted = Aes.AESEncrypt(prg_df);
                         using (FileStream fileStream2 = new FileStream(Path.ChangeExtension(filePath, ".xprg"), FileMode.Open, FileAccess.Write))
                         {
-                            Array1 = Array2;
                             fileStream2.Seek(outOffset, SeekOrigin.Begin);
-                            fileStream2.Write(Array1, 0, Array1.Length);
-                            outOffset += Array1.Length;
+                            fileStream2.Write(encrypted, 0, encrypted.Length);
+                            outOffset += encrypted.Length;
                         }
                     }
                     while (block_len > 0)
@@ -193,13 +190,12 @@ namespace PrgUpdate
                             //对装载区域数据进行第一次加密
                             if (block_hex_addr >= 0x3E8000 && block_hex_addr <= 0x3F1FFF)//若地址在装载界面范围内
                             {
-                                Array2 = Aes.AESEncrypt(prg_df);
+                                encrypted = Aes.AESEncrypt(prg_df);
                                 using (FileStream fileStream2 = new FileStream(Path.ChangeExtension(filePath, ".xprg"), FileMode.Open, FileAccess.Write))
                                 {
-                                    Array1 = Array2;
                                     fileStream2.Seek(outOffset, SeekOrigin.Begin);
-                                    fileStream2.Write(Array1, 0, Array1.Length);
-                                    outOffset += Array1.Length;
+                                    fileStream2.Write(encrypted, 0, encrypted.Length);
+                                    outOffset += encrypted.Length;
                                 }
                             }
                             i += subdata;
@@ -217,13 +213,12 @@ namespace PrgUpdate
                         if (((block_hex_addr >= 0x3E8000 && block_hex_addr <= 0x3F1FFF)) || (block_len == 0x0000))//若地址在装载界面范围内
                         {
                             //对数据进行第一次加密；
-                            Array2 = Aes.AESEncrypt(prg_df);
+                            encrypted = Aes.AESEncrypt(prg_df);
                             using (FileStream fileStream2 = new FileStream(Path.ChangeExtension(filePath, ".xprg"), FileMode.Open, FileAccess.Write))
                             {
-                                Array1 = Array2;
                                 fileStream2.Seek(outOffset, SeekOrigin.Begin);
-                                fileStream2.Write(Array1, 0, Array1.Length);
-                                outOffset += Array1.Length;
+                                fileStream2.Write(encrypted, 0, encrypted.Length);
+                                outOffset += encrypted.Length;
                             }
                         }
                         offset += 6;
