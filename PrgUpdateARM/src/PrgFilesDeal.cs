@@ -30,20 +30,20 @@ namespace PrgUpdateARM
                 using (FileStream NewPrgFs = new FileStream(Path.ChangeExtension(AppFilePath, null) + "_Factory.hex",FileMode.Create,FileAccess.Write));
 
                 //先把boot的程序到新程序中
-                System.IO.FileInfo FileDemo = new System.IO.FileInfo(BootFilePath);
-                FileLength = FileDemo.Length;
-                using (FileStream DemoPrgFs = new FileStream(BootFilePath, FileMode.Open, FileAccess.Read))
+                System.IO.FileInfo BootFileInfo = new System.IO.FileInfo(BootFilePath);
+                FileLength = BootFileInfo.Length;
+                using (FileStream SourcePrgFs = new FileStream(BootFilePath, FileMode.Open, FileAccess.Read))
                 {
                     tempData = new byte[1];
                     WriteAddr = 0x00;
                     using (FileStream NewPrgFs = new FileStream(Path.ChangeExtension(AppFilePath, null) + "_Factory.hex", FileMode.Open, FileAccess.Write))
                     {
 
-                        DemoPrgFs.Seek(0, SeekOrigin.Begin);
+                        SourcePrgFs.Seek(0, SeekOrigin.Begin);
                         // 去掉boot程序最后13个字节
                         for (NewPrgLength = 0; NewPrgLength < FileLength - 13; NewPrgLength++)
                         {
-                            DemoPrgFs.Read(tempData, 0, 1);
+                            SourcePrgFs.Read(tempData, 0, 1);
                             NewPrgFs.Seek(WriteAddr, SeekOrigin.Begin);
                             NewPrgFs.Write(tempData, 0, 1);
                             WriteAddr += 0x01;
@@ -52,18 +52,18 @@ namespace PrgUpdateARM
                     }
                 }
                 //再把App程序追加
-                System.IO.FileInfo NewFileDemo = new System.IO.FileInfo(AppFilePath);
-                FileLength = NewFileDemo.Length;
-                using (FileStream DemoPrgFs = new FileStream(AppFilePath, FileMode.Open, FileAccess.Read))
+                System.IO.FileInfo AppFileInfo = new System.IO.FileInfo(AppFilePath);
+                FileLength = AppFileInfo.Length;
+                using (FileStream SourcePrgFs = new FileStream(AppFilePath, FileMode.Open, FileAccess.Read))
                 {
                     tempData = new byte[1];
                     using (FileStream NewPrgFs = new FileStream(Path.ChangeExtension(AppFilePath, null) + "_Factory.hex", FileMode.Open, FileAccess.Write))
                     {
 
-                        DemoPrgFs.Seek(0, SeekOrigin.Begin);
+                        SourcePrgFs.Seek(0, SeekOrigin.Begin);
                         for (NewPrgLength = 0; NewPrgLength < FileLength; NewPrgLength++)
                         {
-                            DemoPrgFs.Read(tempData, 0, 1);
+                            SourcePrgFs.Read(tempData, 0, 1);
                             NewPrgFs.Seek(WriteAddr, SeekOrigin.Begin);
                             NewPrgFs.Write(tempData, 0, 1);
                             WriteAddr += 0x01;
@@ -146,10 +146,9 @@ namespace PrgUpdateARM
                                 EnData = Aes.AESEncrypt(HexBytes);
                                 using (FileStream PrgFs = new FileStream(Path.ChangeExtension(filePath, ".aprg"), FileMode.Open, FileAccess.Write))
                                 {
-                                    WriteData = EnData;
                                     PrgFs.Seek(WriteAddr, SeekOrigin.Begin);
-                                    PrgFs.Write(WriteData, 0, WriteData.Length);
-                                    WriteAddr += WriteData.Length;
+                                    PrgFs.Write(EnData, 0, EnData.Length);
+                                    WriteAddr += EnData.Length;
                                 }
                                 break;
                             }
@@ -158,10 +157,9 @@ namespace PrgUpdateARM
                             using (FileStream PrgFs = new FileStream(Path.ChangeExtension(filePath, ".aprg"), FileMode.Open, FileAccess.Write))
                             {
 
-                                WriteData = EnData;
                                 PrgFs.Seek(WriteAddr, SeekOrigin.Begin);
-                                PrgFs.Write(WriteData, 0, WriteData.Length);
-                                WriteAddr += WriteData.Length;
+                                PrgFs.Write(EnData, 0, EnData.Length);
+                                WriteAddr += EnData.Length;
 
                             }
 
@@ -190,10 +188,9 @@ namespace PrgUpdateARM
                             using (FileStream PrgFs = new FileStream(Path.ChangeExtension(filePath, ".aprg"), FileMode.Open, FileAccess.Write))
                             {
 
-                                WriteData = EnData;
                                 PrgFs.Seek(WriteAddr, SeekOrigin.Begin);
-                                PrgFs.Write(WriteData, 0, WriteData.Length);
-                                WriteAddr += WriteData.Length;
+                                PrgFs.Write(EnData, 0, EnData.Length);
+                                WriteAddr += EnData.Length;
 
                             }
                             if (HexType == 0x00)
