@@ -43,12 +43,12 @@ namespace PrgUpdate
         /// <summary>
         /// 发送数据缓冲.
         /// </summary>
-        byte[] gTx_SciBuff = new byte[21];
+        byte[] gTx_SciBuff = new byte[TX_BUFF_LEN];
 
         /// <summary>
         /// 接收数据缓冲.
         /// </summary>
-        byte[] gRx_SciBuff = new byte[11];
+        byte[] gRx_SciBuff = new byte[QUERY_LEN];
 
         /// <summary>
         /// 接收数据长度.
@@ -165,7 +165,7 @@ namespace PrgUpdate
                                     // 比较目标产品类型
                                     if (PrdType == gProductType)
                                     {
-                                        gTargetAddr = (byte)ProgUpdate.Rx_SrcAddr;
+                                        gTargetAddr = ProgUpdate.Rx_SrcAddr;
                                         gTx_SciBuff[0] = MY_ADDR;
                                         gTx_SciBuff[1] = gTargetAddr;
                                         gTx_SciBuff[2] = (byte)'S';
@@ -225,7 +225,7 @@ namespace PrgUpdate
                                             {
                                                 using (System.IO.FileStream M_FileStream = new System.IO.FileStream(gFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                                                 {
-                                                    M_FileStream.Seek((long)(ProgUpdate.Rx_OffsetAddr * 2), System.IO.SeekOrigin.Begin);
+                                                    M_FileStream.Seek(ProgUpdate.Rx_OffsetAddr * 2, System.IO.SeekOrigin.Begin);
                                                     M_FileStream.Read(ProgUpdate.Data, 0, ProgUpdate.Rx_Length * 2);
 
                                                     gTx_SciBuff[0] = MY_ADDR;

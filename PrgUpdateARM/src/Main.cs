@@ -116,15 +116,15 @@ namespace PrgUpdateARM
 							gTargetAddr = frame.Rx_SrcAddr;
 							gTx_SciBuff[0] = MY_ADDR;
 							gTx_SciBuff[1] = gTargetAddr;
-							gTx_SciBuff[2] = 83;
-							gTx_SciBuff[3] = 85;
-							gTx_SciBuff[4] = 67;
-							gTx_SciBuff[5] = 67;
-							gTx_SciBuff[6] = 69;
-							gTx_SciBuff[7] = 69;
-							gTx_SciBuff[8] = 68;
-							gTx_SciBuff[9] = 33;
-							gTx_SciBuff[10] = 85;
+							gTx_SciBuff[2] = (byte)'S';
+							gTx_SciBuff[3] = (byte)'U';
+							gTx_SciBuff[4] = (byte)'C';
+							gTx_SciBuff[5] = (byte)'C';
+							gTx_SciBuff[6] = (byte)'E';
+							gTx_SciBuff[7] = (byte)'E';
+							gTx_SciBuff[8] = (byte)'D';
+							gTx_SciBuff[9] = (byte)'!';
+							gTx_SciBuff[10] = (byte)'U';
 							gTx_SciBuff[11] = 170;
 							// The product type is echoed big-endian in bytes 12..15. Bytes 19 and
 							// 20 take the CRC over bytes 0..18, low byte first.
@@ -171,8 +171,8 @@ namespace PrgUpdateARM
 						{
 							using (FileStream fs = new FileStream(gFilePath, FileMode.Open, FileAccess.Read))
 							{
-								fs.Seek((long)frame.Rx_OffsetAddr, SeekOrigin.Begin);
-								fs.Read(frame.Data, 0, (int)frame.Rx_Length);
+								fs.Seek(frame.Rx_OffsetAddr, SeekOrigin.Begin);
+								fs.Read(frame.Data, 0, frame.Rx_Length);
 								gTx_SciBuff[0] = MY_ADDR;
 								gTx_SciBuff[1] = gTargetAddr;
 								gTx_SciBuff[2] = frame.Rx_Length;
