@@ -154,7 +154,7 @@ namespace PrgUpdateARM
 						{
 							this.BeginInvoke(new EventHandler((s, args) =>
 							{
-								MessageBox.Show(" Unmatched product model, please confirm the program file is correct！ ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								MessageBox.Show(" Unmatched product model, please confirm the program file is correct！ ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 							}));
 							gFlagUpdate = false;
 							gRxLength = 0;
@@ -203,7 +203,7 @@ namespace PrgUpdateARM
 						{
 							this.BeginInvoke(new EventHandler((s, args) =>
 							{
-								MessageBox.Show("     Error reading source file！  ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								MessageBox.Show("     Error reading source file！  ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 							}));
 							gRxLength = 0;
 							gFlagUpdate = false;
@@ -253,7 +253,7 @@ namespace PrgUpdateARM
 			}
 			else
 			{
-				MessageBox.Show("   No available serial port found！  ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show("   No available serial port found！  ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -297,7 +297,7 @@ namespace PrgUpdateARM
 					catch (Exception)
 					{
 						SeriPort.Close();
-						MessageBox.Show(" The serial port is invalid or  occupied！ ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						MessageBox.Show(" The serial port is invalid or  occupied！ ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						return;
 					}
 				}
@@ -314,7 +314,7 @@ namespace PrgUpdateARM
 					}
 					catch (Exception)
 					{
-						MessageBox.Show("           Error closing serial port！       ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						MessageBox.Show("           Error closing serial port！       ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						return;
 					}
 				}
@@ -414,7 +414,7 @@ namespace PrgUpdateARM
 			bool result = filesDeal.HexCheckSumAndEncrypt(TextBoxHexFile.Text, gProductTypeGen);
 			if (result)
 			{
-				MessageBox.Show(" Succeeded in generating the burning file！  ", "Notice", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show(" Succeeded in generating the burning file！  ", "Notice", MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 		}
 
@@ -443,7 +443,7 @@ namespace PrgUpdateARM
 				}
 				catch (Exception ex)
 				{
-					MessageBox.Show(ex.Message, "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					MessageBox.Show(ex.Message, "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					gFlagUpdate = false;
 					return;
 				}
@@ -453,7 +453,7 @@ namespace PrgUpdateARM
 			}
 			else
 			{
-				MessageBox.Show("   Please confirm the communication is normal!      ", "Notice", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("   Please confirm the communication is normal!      ", "Notice", MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 		}
 
@@ -506,7 +506,7 @@ namespace PrgUpdateARM
 					catch (Exception)
 					{
 						Stop();
-						MessageBox.Show("   Failed to send program burning command  ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						MessageBox.Show("   Failed to send program burning command  ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						gFlagUpdate = false;
 						return;
 					}
@@ -547,7 +547,7 @@ namespace PrgUpdateARM
 							ProgBarStep.Value = 100;
 							RadioStep4.Checked = true;
 							gFlagUpdate = false;
-							MessageBox.Show("      Program burned successfully！     ", "Notice", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+							MessageBox.Show("      Program burned successfully！     ", "Notice", MessageBoxButtons.OK, MessageBoxIcon.Information);
 							break;
 						default:
 							break;
@@ -574,7 +574,7 @@ namespace PrgUpdateARM
 			bool result = filesDeal.CombineProg(TextBoxFactoryBoot.Text, TextBoxFactoryApp.Text);
 			if (result)
 			{
-				MessageBox.Show("                  出厂程序合成功！                  ", "Notice", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("                  出厂程序合成功！                  ", "Notice", MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 		}
 	}
