@@ -20,12 +20,9 @@ namespace PrgUpdate
         /// <returns></returns>
         public static byte[] AESEncrypt(byte[] encryptStr)
         {
-            //待加密的字符串 转为 2进制流
-            byte[] keyArray = KeyTable;
-            byte[] toEncryptArray = encryptStr;
             RijndaelManaged rDel = new RijndaelManaged();
             //设置密钥
-            rDel.Key = keyArray;
+            rDel.Key = KeyTable;
             //AES加密方式 ECB
             rDel.Mode = CipherMode.ECB;
             //补齐位数
@@ -33,9 +30,7 @@ namespace PrgUpdate
             //加密操作
             ICryptoTransform cTransform = rDel.CreateEncryptor();
             //加密 返回加密后的 2进制流
-            byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-            //返回加密后的 2进制流
-            return resultArray;
+            return cTransform.TransformFinalBlock(encryptStr, 0, encryptStr.Length);
         }
 
         /// <summary>
@@ -45,15 +40,12 @@ namespace PrgUpdate
         /// <returns></returns>
         public static byte[] AESDecrypt(byte[] encryptStr)
         {
-            byte[] keyArray = KeyTable;
-            byte[] toEncryptArray = encryptStr;
             RijndaelManaged rDel = new RijndaelManaged();
-            rDel.Key = keyArray;
+            rDel.Key = KeyTable;
             rDel.Mode = CipherMode.ECB;
             rDel.Padding = PaddingMode.None;
             ICryptoTransform cTransform = rDel.CreateDecryptor();
-            byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-            return resultArray;
+            return cTransform.TransformFinalBlock(encryptStr, 0, encryptStr.Length);
         }
     }
 }

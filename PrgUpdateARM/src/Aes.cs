@@ -11,32 +11,24 @@ namespace PrgUpdateARM
                     0x00,0x00,0x00,0x00,0x00,0x00,0x00,0x00};
         public static byte[] AESEncrypt(byte[] encryptStr)
         {
-            byte[] keyArray = KeyTable;
-            byte[] toEncryptArray = encryptStr;
-
             RijndaelManaged rDel = new RijndaelManaged();
-            rDel.Key = keyArray;
+            rDel.Key = KeyTable;
             rDel.Mode = CipherMode.ECB;
             rDel.Padding = PaddingMode.None;
 
             ICryptoTransform cTransform = rDel.CreateEncryptor();
-            byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-            return resultArray;
+            return cTransform.TransformFinalBlock(encryptStr, 0, encryptStr.Length);
         }
 
         public static byte[] AESDecrypt(byte[] encryptStr)
         {
-            byte[] keyArray = KeyTable;
-            byte[] toEncryptArray = encryptStr;
-
             RijndaelManaged rDel = new RijndaelManaged();
-            rDel.Key = keyArray;
+            rDel.Key = KeyTable;
             rDel.Mode = CipherMode.ECB;
             rDel.Padding = PaddingMode.None;
 
             ICryptoTransform cTransform = rDel.CreateDecryptor();
-            byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-            return resultArray;
+            return cTransform.TransformFinalBlock(encryptStr, 0, encryptStr.Length);
         }
     }
 }
